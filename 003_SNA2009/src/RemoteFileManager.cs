@@ -22,6 +22,7 @@ namespace SNA2009
         public Form1 mainControl;
         private System.Windows.Forms.Button btnDelete;
         private System.Windows.Forms.Button btnSavePC;
+        private System.Windows.Forms.Button btnSaveSNA;
         private System.Windows.Forms.ListBox list1;
         private System.ComponentModel.Container components;
 
@@ -179,6 +180,12 @@ namespace SNA2009
         }
 
         //-------------------------------------------------------------
+        private void btnSaveSNA_Click(object sender, EventArgs e)
+        {
+            Save2SNA();
+        }
+
+        //-------------------------------------------------------------
         private void btnDelete_Click(object sender, EventArgs e)
         {
             DeleteFile();
@@ -206,9 +213,9 @@ namespace SNA2009
                 filen = "";
                 result = 0;
 
-                // Keeps only the text after the last backslash. For example, "C:\a\b.stp" is
-                // uploaded as "b.stp".
-                filen = open1.FileName.Substring(open1.FileName.LastIndexOf('\\') + 1);
+                // Keeps only the file name, whatever the path separator. For example, "C:\a\b.stp"
+                // or "/a/b.stp" is uploaded as "b.stp".
+                filen = Path.GetFileName(open1.FileName);
 
                 encl = new ftpClient.FTPclientClass(FtpHostName, FtpUsr, FtpPassw);
 
@@ -390,6 +397,7 @@ namespace SNA2009
             this.list1 = new System.Windows.Forms.ListBox();
             this.lblFreeSpace = new System.Windows.Forms.Label();
             this.btnRename = new System.Windows.Forms.Button();
+            this.btnSaveSNA = new System.Windows.Forms.Button();
             this.SuspendLayout();
             //
             // btnDelete
@@ -441,11 +449,22 @@ namespace SNA2009
             this.btnRename.UseVisualStyleBackColor = true;
             this.btnRename.Click += new System.EventHandler(this.btnRename_Click);
             //
+            // btnSaveSNA
+            //
+            this.btnSaveSNA.Location = new System.Drawing.Point(280, 196);
+            this.btnSaveSNA.Name = "btnSaveSNA";
+            this.btnSaveSNA.Size = new System.Drawing.Size(85, 38);
+            this.btnSaveSNA.TabIndex = 22;
+            this.btnSaveSNA.Text = "Save to SNA";
+            this.btnSaveSNA.UseVisualStyleBackColor = true;
+            this.btnSaveSNA.Click += new System.EventHandler(this.btnSaveSNA_Click);
+            //
             // RemoteFileManager
             //
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(375, 294);
+            this.Controls.Add(this.btnSaveSNA);
             this.Controls.Add(this.btnRename);
             this.Controls.Add(this.lblFreeSpace);
             this.Controls.Add(this.btnDelete);
