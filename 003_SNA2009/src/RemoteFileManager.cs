@@ -201,7 +201,7 @@ namespace SNA2009
             string outMsg = null;
 
             open1 = new OpenFileDialog();
-            open1.Filter = "|All files (*.*)|*.*";
+            open1.Filter = "All files (*.*)|*.*";
             open1.FilterIndex = 1;
             open1.RestoreDirectory = true;
 
