@@ -2301,7 +2301,7 @@ namespace TalleVio
                     }
                     if (Xdata4 != null && Ydata4 != null && Ref34CurveEnabled == true)
                     {
-                        for (int i = 0; i < Xdata1.Length - 1; i++)
+                        for (int i = 0; i < Xdata4.Length - 1; i++)
                         {
                             p1 = CalculatePointR(Xdata4[i], Ydata4[i] + Tollerance);
                             p2 = CalculatePointR(Xdata4[i + 1], Ydata4[i + 1] + Tollerance);
@@ -2341,24 +2341,24 @@ namespace TalleVio
 
                         ClipAndDrawLine(p1.X, p1.Y, p2.X, p2.Y, refColor1, bmpData1.Stride, 0, 0);
 
-                        p1.Y = Convert.ToInt32(b_bottom - ((Ydata3[i] - Tollerance - yRangeStartR) /
-                             (yRangeEndR - yRangeStartR)) * (b_bottom - borderTop));
-                        p2.Y = Convert.ToInt32(b_bottom - ((Ydata3[i + 1] - Tollerance - yRangeStartR) /
-                             (yRangeEndR - yRangeStartR)) * (b_bottom - borderTop));
+                        p1.Y = Convert.ToInt32(b_bottom - ((Ydata3[i] - Tollerance - yRangeStart) /
+                             (yRangeEnd - yRangeStart)) * (b_bottom - borderTop));
+                        p2.Y = Convert.ToInt32(b_bottom - ((Ydata3[i + 1] - Tollerance - yRangeStart) /
+                             (yRangeEnd - yRangeStart)) * (b_bottom - borderTop));
 
                         ClipAndDrawLine(p1.X, p1.Y, p2.X, p2.Y, refColor1, bmpData1.Stride, 0, 0);
                     }
                 }
-                if (Ydata1 != null && Ref34CurveEnabled == true)
+                if (Ydata4 != null && Ref34CurveEnabled == true)
                 {
-                    for (int i = 0; i < Ydata1.Length - 1; i++)
+                    for (int i = 0; i < Ydata4.Length - 1; i++)
                     {
                         p1.X = borderLeft + chartEltWidth * i;
                         p2.X = borderLeft + chartEltWidth * (i + 1);
-                        p1.Y = Convert.ToInt32(b_bottom - ((Ydata4[i] + Tollerance - yRangeStart) /
-                             (yRangeEnd - yRangeStart)) * (b_bottom - borderTop));
-                        p2.Y = Convert.ToInt32(b_bottom - ((Ydata4[i + 1] + Tollerance - yRangeStart) /
-                             (yRangeEnd - yRangeStart)) * (b_bottom - borderTop));
+                        p1.Y = Convert.ToInt32(b_bottom - ((Ydata4[i] + Tollerance - yRangeStartR) /
+                             (yRangeEndR - yRangeStartR)) * (b_bottom - borderTop));
+                        p2.Y = Convert.ToInt32(b_bottom - ((Ydata4[i + 1] + Tollerance - yRangeStartR) /
+                             (yRangeEndR - yRangeStartR)) * (b_bottom - borderTop));
 
                         ClipAndDrawLine(p1.X, p1.Y, p2.X, p2.Y, refColor2, bmpData1.Stride, 0, 0);
 
