@@ -144,32 +144,32 @@ namespace SNA2009.Tests
         }
 
         [Fact]
-        public void SaveToPcAndUpload()
+        public void SaveToPc()
         {
-            string pc = store + "-pc";
-            Directory.CreateDirectory(pc);
-            try
-            {
-                rfm.LoadFileList();
-                Select("d.bmp");
-                Answer("Save As", f => Choose(f, Path.Combine(pc, "d.bmp"), "Save"));
-                rfm.Save2PC();
-                Assert.Equal("d.bmp", File.ReadAllText(Path.Combine(pc, "d.bmp")));
+            string local = store + "-d.bmp";
+            rfm.LoadFileList();
+            Select("d.bmp");
+            Answer("Save As", f => Choose(f, local, "Save"));
+            rfm.Save2PC();
+            Assert.Equal("d.bmp", File.ReadAllText(local));
+            File.Delete(local);
+        }
 
-                File.WriteAllText(Path.Combine(pc, "new.stp"), "sweep");
-                Answer("Open", f =>
-                {
-                    Answer("Message|Error", m => Press(m, "OK"));
-                    Choose(f, Path.Combine(pc, "new.stp"), "Open");
-                });
-                rfm.Save2SNA();
-                Assert.Equal("sweep", File.ReadAllText(Path.Combine(store, "new.stp")));
-                Assert.Contains("new.stp", List.Items.Cast<string>());
-            }
-            finally
+        [Fact]
+        public void UploadToInstrument()
+        {
+            string local = store + "-new.stp";
+            File.WriteAllText(local, "sweep");
+            rfm.LoadFileList();
+            Answer("Open", f =>
             {
-                Directory.Delete(pc, true);
-            }
+                Answer("Message|Error", m => Press(m, "OK"));
+                Choose(f, local, "Open");
+            });
+            rfm.Save2SNA();
+            File.Delete(local);
+            Assert.Equal("sweep", File.ReadAllText(Path.Combine(store, Path.GetFileName(local))));
+            Assert.Contains(Path.GetFileName(local), List.Items.Cast<string>());
         }
     }
 }

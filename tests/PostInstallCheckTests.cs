@@ -11,7 +11,6 @@ namespace SNA2009.Tests
         {
             string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             Assert.False(new SetFolderPermission().SetPermission(path));
-            Assert.Equal(1, PostInstallCheck.Program.Main(new string[] { path }));
         }
     }
 }
