@@ -33,7 +33,7 @@ namespace SNA2009
         /// <summary>
         /// Reads one sweep of 401 points over 90 to 2500 MHz, the range the plotter labels.
         /// </summary>
-        public void ReadSweep()
+        private void ReadSweep()
         {
             double[] freq = new double[401];
             double[] forward = new double[freq.Length];
