@@ -71,6 +71,18 @@ namespace SNA2009.Tests
             Assert.True(Count(b, new Rectangle(p.bound_right + 1, 0, 120, p.b_bottom), Color.Red) > 50);
             // captions below the chart: start/stop frequency in the note color
             Assert.True(Count(b, new Rectangle(p.bound_left, p.b_bottom + 1, 200, 20), Color.Lime) > 20);
+
+            // 20 divisions: a line at each twentieth of the range
+            p.DivX = 20;
+            p.RedrawGrid();
+            b = Render(p);
+            Assert.True(Is(b, new Point(p.CalculatePoint(20, 0).X, 60), Color.Gray));
+            Assert.True(Is(b, new Point(p.CalculatePoint(380, 0).X, 60), Color.Gray));
+
+            // a control lower than 58 pixels still paints its traces
+            p.Size = new Size(1050, 50);
+            b = Render(p);
+            Assert.True(Is(b, p.CalculatePoint(100, 23), Color.Yellow));
         }
 
         [Fact]
@@ -166,6 +178,15 @@ namespace SNA2009.Tests
             Point m = p.CalculatePoint(100, 13);
             Assert.False(Is(b, new Point(m.X, m.Y - 2), Color.Yellow));
             Assert.Equal(0, Count(b, new Rectangle(p.bound_left, p.b_top, 810, m.Y - 3 - p.b_top), Color.Yellow));
+
+            // the selected slot holds no marker, and trace 2 is too short for marker 3
+            p.MkIdxVector[2] = 3;
+            p.MkSelectedIdx = 3;
+            p.Curve2Enabled = true;
+            p.Xdata2 = new double[] { 0, 100 }; p.Ydata2 = new double[] { -20, -20 };
+            b = Render(p);
+            m = p.CalculatePoint(300, 13);
+            Assert.True(Is(b, new Point(m.X - 1, m.Y - 2), Color.Yellow));
         }
 
         [Fact]
@@ -224,6 +245,11 @@ namespace SNA2009.Tests
             Render(p);
             Assert.Equal("2.500mW", p.PkString);
             Assert.Equal("1.500mW", p.AvgString);
+
+            // MaxPointNumber 3: the average is over the three samples drawn
+            p.MaxPointNumber = 3;
+            Render(p);
+            Assert.Equal("1.833mW", p.AvgString);
 
             // fewer than two samples: nothing found
             p.Xdata1 = new double[] { 0 };

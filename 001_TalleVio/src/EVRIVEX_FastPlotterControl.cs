@@ -476,6 +476,12 @@ namespace TalleVio
 			{
 				components.Dispose();
 			}
+			if (disposing && b_data1 != null)
+			{
+				b_grid.Dispose();
+				b_data.Dispose();
+				b_data1.Dispose();
+			}
 			base.Dispose(disposing);
 		}
 
@@ -603,7 +609,7 @@ namespace TalleVio
                 int topY = p1.Y - MkSize;
                 int leftX = p1.X - MkSize;
 
-                DrawLine(p1.X, p1.Y, rightX, topY, drawColor.R, drawColor.B, drawColor.G, bmpData1.Stride);
+                DrawLine(p1.X, p1.Y, rightX, topY, drawColor2.R, drawColor2.B, drawColor2.G, bmpData1.Stride);
                 for (int i = 1; i <= MkSize; i++)
                 {
                     DrawLine(p1.X - i, p1.Y - i, p1.X + i, p1.Y - i, drawColor2.R, drawColor2.B, drawColor2.G, bmpData1.Stride);
@@ -612,8 +618,8 @@ namespace TalleVio
             }
 
             // The selected cursor is a dashed white vertical line at the trace 1 x, spanning the
-            // full Y range.
-            if (selected == true)
+            // full Y range. It needs a marker index inside trace 1.
+            if (selected == true && mk_idx >= 0 && Xdata1 != null && mk_idx < Xdata1.Length)
             {
                 p1 = CalculatePoint(Xdata1[mk_idx], yRangeStart);
                 p2 = CalculatePoint(Xdata1[mk_idx], yRangeEnd);
@@ -851,8 +857,8 @@ namespace TalleVio
 
         /// <summary>
         /// Sizes are scaled from a reference client height of 460 pixels using integer division. A
-        /// height of 230 gives axis font 4, test font 8 and CW font 12. The Font constructor
-        /// rejects a size of 0, which the axis font reaches below 58 pixels of height.
+        /// height of 230 gives axis font 4, test font 8 and CW font 12. A size never goes below
+        /// 1, which the Font constructor needs.
         /// </summary>
         public void ScaleParam()
         {
@@ -860,9 +866,12 @@ namespace TalleVio
             int  tmp_fonttest = (16 * ChartArea.Height) / 460;
             int  tmp_fontcw = (24 * ChartArea.Height) / 460;
 
-            fontAxis = new Font("Arial", tmp_fontaxis);
-            fontTest = new Font("Arial", tmp_fonttest);
-            fontCW = new Font("Arial", tmp_fontcw);
+            fontAxis.Dispose();
+            fontTest.Dispose();
+            fontCW.Dispose();
+            fontAxis = new Font("Arial", Math.Max(tmp_fontaxis, 1));
+            fontTest = new Font("Arial", Math.Max(tmp_fonttest, 1));
+            fontCW = new Font("Arial", Math.Max(tmp_fontcw, 1));
 
 
             MkSize = (5 * ChartArea.Height) / 460;
@@ -1257,7 +1266,7 @@ namespace TalleVio
         private void DrawMkLabel(int mk_idx, Graphics g, string mk_label)
         {
             // The outer test rejects -1 (no marker), indexes past Xdata1, and indexes before
-            // InitialIndex. The inner tests then index Xdata2 with the same value.
+            // InitialIndex. The trace 2 test also rejects indexes past Xdata2.
             if (mk_idx != -1 && Xdata1 != null && mk_idx < Xdata1.Length && mk_idx >= InitialIndex)
             {
 
@@ -1287,7 +1296,7 @@ namespace TalleVio
                     g.DrawString(mk_label, fontAxis, new SolidBrush(drawColor), p1.X - MkSize, p2_Y - fontAxis.Height - 3);
                 }
 
-                if (Xdata2 != null && Ydata2 != null && Xdata2[mk_idx] >= xRangeStart &&
+                if (Xdata2 != null && Ydata2 != null && mk_idx < Xdata2.Length && Xdata2[mk_idx] >= xRangeStart &&
                     Xdata2[mk_idx] <= xRangeEnd && Ydata2[mk_idx] >= yRangeStartR && Ydata2[mk_idx] <= yRangeEndR && Xdata2 != null && Ydata2 != null
                     && Curve2Enabled == true)
                 {
@@ -1590,6 +1599,7 @@ namespace TalleVio
 
                 if (EnableBitmapBkg == true)
                 {
+                    backImage.Dispose();
                     ResourceManager rm = new ResourceManager("TalleVio.bitmap", Assembly.GetExecutingAssembly());
                     backImage = (System.Drawing.Bitmap)rm.GetObject("backg");
                 }
@@ -1607,8 +1617,15 @@ namespace TalleVio
 
 
 				//grid bitmap creation
+                if (b_data1 != null)
+                {
+                    b_grid.Dispose();
+                    b_data.Dispose();
+                    b_data1.Dispose();
+                }
                 b_grid = new System.Drawing.Bitmap(backImage, ChartArea.Width, ChartArea.Height);
                 b_data = new System.Drawing.Bitmap(ChartArea.Width, ChartArea.Height);
+                backImage.Dispose();
 
 				//4 bytes per pixel
                 bmpGridData = b_grid.LockBits(ChartArea, System.Drawing.Imaging.ImageLockMode.ReadWrite, b_grid.PixelFormat);
@@ -1623,7 +1640,7 @@ namespace TalleVio
 				
 				
 				//unit/div Xaxis
-				double divXunit=(this.xRangeEnd-this.xRangeStart)/10.0;
+				double divXunit=(this.xRangeEnd-this.xRangeStart)/divX;
 
 				///interlines number drawed
 				int divy=System.Convert.ToInt32((double)(ChartArea.Height-borderTop-BorderBottom-r_y)/(double)(divY));
@@ -1681,7 +1698,7 @@ namespace TalleVio
 				}
 
                 // Linear X grid: divX vertical lines at positions from CalculatePoint. The step
-                // divXunit is always a tenth of the range, whatever divX is.
+                // divXunit is the range divided by divX.
                 if (logXscale == false && xRangeEnd != xRangeStart)
                 {
                     for (int i = 0; i < divX; i++)
@@ -1959,7 +1976,8 @@ namespace TalleVio
 
 
 				//Buffer data on bitmap record
-				DrawLabels(Graphics.FromImage(b_grid));
+				using (Graphics gLabels = Graphics.FromImage(b_grid))
+					DrawLabels(gLabels);
                  
 				//copy et4 buffer graphic data
 				b_data1 = new Bitmap(b_grid);
@@ -2041,6 +2059,7 @@ namespace TalleVio
 							AvgValueFound = false;
 						}
 
+						int avgCount = 1;
 						for (int i = InitialIndex; i < Xdata1.Length - 1; i++)
 						{
 							if (i == MaxPointNumber - 1)
@@ -2054,6 +2073,7 @@ namespace TalleVio
 							if (Ydata1[i + 1] > MaxValue)
 								MaxValue = Ydata1[i + 1];
 							AvgValue += Ydata1[i + 1];
+							avgCount++;
 					}
 						// Persist writes the frame back into the base layer, so traces accumulate
 						// across frames until the next grid rebuild.
@@ -2063,7 +2083,7 @@ namespace TalleVio
 							rgbGridValues[i] = rgbValues[i];
 						}
 						if (AvgValueFound == true)
-							AvgValue = AvgValue / (Xdata1.Length - InitialIndex);
+							AvgValue = AvgValue / avgCount;
                         if (ShowPkPower == true)
                         {
                             if (MaxValueFound == true)

@@ -30,7 +30,7 @@ namespace PostInstallCheck
                         line,
                         System.Security.AccessControl.FileSystemRights.FullControl,
                         InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit,
-                        PropagationFlags.InheritOnly,
+                        PropagationFlags.None,
                         System.Security.AccessControl.AccessControlType.Allow);
 
                 dSecurity.ModifyAccessRule(System.Security.AccessControl.AccessControlModification.Add,

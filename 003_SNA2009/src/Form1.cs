@@ -92,6 +92,7 @@ namespace SNA2009
             RemoteFileManager rfm = new RemoteFileManager(this, ConfigurationManager.AppSettings["FtpHost"],
                 ConfigurationManager.AppSettings["FtpUser"], ConfigurationManager.AppSettings["FtpPassword"]);
             rfm.ShowDialog(this);
+            rfm.Dispose();
         }
 
         protected override void Dispose(bool disposing)

@@ -378,6 +378,10 @@ namespace SNA2009
                     {
                         components.Dispose();
                     }
+                    if (WaitForm != null)
+                    {
+                        WaitForm.Dispose();
+                    }
                 }
                 finally
                 {
