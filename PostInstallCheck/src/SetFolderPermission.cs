@@ -19,28 +19,28 @@ namespace PostInstallCheck
             try
             {
 
-                SecurityIdentifier everyone = new SecurityIdentifier("S-1-0-0");
-                SecurityIdentifier line = new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, everyone);
+                SecurityIdentifier nullSid = new SecurityIdentifier("S-1-0-0");
+                SecurityIdentifier users = new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, nullSid);
 
                 DirectoryInfo dInfo = new DirectoryInfo(directory_path);
                 DirectorySecurity dSecurity = dInfo.GetAccessControl();
 
-                FileSystemAccessRule fsAccessRule2 = new
+                FileSystemAccessRule accessRule = new
                     System.Security.AccessControl.FileSystemAccessRule(
-                        line,
+                        users,
                         System.Security.AccessControl.FileSystemRights.FullControl,
                         InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit,
                         PropagationFlags.None,
                         System.Security.AccessControl.AccessControlType.Allow);
 
                 dSecurity.ModifyAccessRule(System.Security.AccessControl.AccessControlModification.Add,
-                        fsAccessRule2, out modified);
+                        accessRule, out modified);
                 dInfo.SetAccessControl(dSecurity);
 
             }
-            catch (Exception exe)
+            catch (Exception ex)
             {
-                System.Console.WriteLine("SetPermission " + exe.Message);
+                System.Console.WriteLine("SetPermission " + ex.Message);
             }
 
             return modified;
