@@ -2,8 +2,6 @@ namespace SNA2009
 {
     using RibbonStyle;
     using System;
-    using System.Runtime.ExceptionServices;
-    using System.Runtime.InteropServices;
     using System.Windows.Forms;
 
     public class CalExtForm : Form
@@ -18,18 +16,18 @@ namespace SNA2009
 
         public CalExtForm(Form1 main_Control)
         {
-            bool flag = false;
+            bool initialized = false;
             try
             {
                 this.InitializeComponent();
                 this.Main_Control = main_Control;
-                flag = true;
+                initialized = true;
             }
             finally
             {
                 // If construction throws, the partly built form is disposed before the exception
                 // leaves the constructor.
-                if (!flag)
+                if (!initialized)
                 {
                     base.Dispose(true);
                 }
@@ -45,20 +43,13 @@ namespace SNA2009
             this.btnDoneCal = new RibbonStyle.RibbonMenuButton();
             base.SuspendLayout();
             this.btnRfl.Arrow = RibbonStyle.RibbonMenuButton.e_arrow.None;
-            System.Drawing.Color transparent = System.Drawing.Color.Transparent;
-            this.btnRfl.BackColor = transparent;
-            System.Drawing.Color gray = System.Drawing.Color.Gray;
-            this.btnRfl.ColorBase = gray;
-            System.Drawing.Color color4 = System.Drawing.Color.FromArgb(100, 0x4c, 0x4c, 0x4c);
-            this.btnRfl.ColorBaseStroke = color4;
-            System.Drawing.Color lime = System.Drawing.Color.Lime;
-            this.btnRfl.ColorOn = lime;
-            System.Drawing.Color color7 = System.Drawing.Color.FromArgb(100, 0, 0x99, 0);
-            this.btnRfl.ColorOnStroke = color7;
-            System.Drawing.Color limeGreen = System.Drawing.Color.LimeGreen;
-            this.btnRfl.ColorPress = limeGreen;
-            System.Drawing.Color color10 = System.Drawing.Color.FromArgb(100, 0x12, 0x4c, 0x12);
-            this.btnRfl.ColorPressStroke = color10;
+            this.btnRfl.BackColor = System.Drawing.Color.Transparent;
+            this.btnRfl.ColorBase = System.Drawing.Color.Gray;
+            this.btnRfl.ColorBaseStroke = System.Drawing.Color.FromArgb(100, 76, 76, 76);
+            this.btnRfl.ColorOn = System.Drawing.Color.Lime;
+            this.btnRfl.ColorOnStroke = System.Drawing.Color.FromArgb(100, 0, 153, 0);
+            this.btnRfl.ColorPress = System.Drawing.Color.LimeGreen;
+            this.btnRfl.ColorPressStroke = System.Drawing.Color.FromArgb(100, 18, 76, 18);
             this.btnRfl.FadingSpeed = 100;
             this.btnRfl.FlatAppearance.BorderSize = 0;
             this.btnRfl.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
@@ -68,17 +59,13 @@ namespace SNA2009
             this.btnRfl.ImageOffset = 0;
             this.btnRfl.IsPressed = false;
             this.btnRfl.KeepPress = false;
-            System.Drawing.Point point = new System.Drawing.Point(170, 0x65);
-            this.btnRfl.Location = point;
-            System.Drawing.Point point2 = new System.Drawing.Point(0, 0);
-            this.btnRfl.MaxImageSize = point2;
-            System.Drawing.Point point3 = new System.Drawing.Point(0, 0);
-            this.btnRfl.MenuPos = point3;
+            this.btnRfl.Location = new System.Drawing.Point(170, 101);
+            this.btnRfl.MaxImageSize = new System.Drawing.Point(0, 0);
+            this.btnRfl.MenuPos = new System.Drawing.Point(0, 0);
             this.btnRfl.Name = "btnRfl";
             this.btnRfl.Radius = 6;
             this.btnRfl.ShowBase = RibbonStyle.RibbonMenuButton.e_showbase.Show;
-            System.Drawing.Size size = new System.Drawing.Size(0x60, 0x1b);
-            this.btnRfl.Size = size;
+            this.btnRfl.Size = new System.Drawing.Size(96, 27);
             this.btnRfl.SplitButton = RibbonStyle.RibbonMenuButton.e_splitbutton.None;
             this.btnRfl.SplitDistance = 0;
             this.btnRfl.TabIndex = 30;
@@ -87,20 +74,13 @@ namespace SNA2009
             this.btnRfl.UseVisualStyleBackColor = false;
             this.btnRfl.Click += new System.EventHandler(this.btnRfl_Click);
             this.btnFwd.Arrow = RibbonStyle.RibbonMenuButton.e_arrow.None;
-            System.Drawing.Color color11 = System.Drawing.Color.Transparent;
-            this.btnFwd.BackColor = color11;
-            System.Drawing.Color color12 = System.Drawing.Color.Gray;
-            this.btnFwd.ColorBase = color12;
-            System.Drawing.Color color15 = System.Drawing.Color.FromArgb(100, 0x4c, 0x4c, 0x4c);
-            this.btnFwd.ColorBaseStroke = color15;
-            System.Drawing.Color color16 = System.Drawing.Color.Lime;
-            this.btnFwd.ColorOn = color16;
-            System.Drawing.Color color17 = System.Drawing.Color.FromArgb(100, 0, 0x99, 0);
-            this.btnFwd.ColorOnStroke = color17;
-            System.Drawing.Color color18 = System.Drawing.Color.LimeGreen;
-            this.btnFwd.ColorPress = color18;
-            System.Drawing.Color color19 = System.Drawing.Color.FromArgb(100, 0x12, 0x4c, 0x12);
-            this.btnFwd.ColorPressStroke = color19;
+            this.btnFwd.BackColor = System.Drawing.Color.Transparent;
+            this.btnFwd.ColorBase = System.Drawing.Color.Gray;
+            this.btnFwd.ColorBaseStroke = System.Drawing.Color.FromArgb(100, 76, 76, 76);
+            this.btnFwd.ColorOn = System.Drawing.Color.Lime;
+            this.btnFwd.ColorOnStroke = System.Drawing.Color.FromArgb(100, 0, 153, 0);
+            this.btnFwd.ColorPress = System.Drawing.Color.LimeGreen;
+            this.btnFwd.ColorPressStroke = System.Drawing.Color.FromArgb(100, 18, 76, 18);
             this.btnFwd.FadingSpeed = 100;
             this.btnFwd.FlatAppearance.BorderSize = 0;
             this.btnFwd.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
@@ -110,61 +90,44 @@ namespace SNA2009
             this.btnFwd.ImageOffset = 0;
             this.btnFwd.IsPressed = false;
             this.btnFwd.KeepPress = false;
-            System.Drawing.Point point4 = new System.Drawing.Point(170, 0x35);
-            this.btnFwd.Location = point4;
-            System.Drawing.Point point5 = new System.Drawing.Point(0, 0);
-            this.btnFwd.MaxImageSize = point5;
-            System.Drawing.Point point6 = new System.Drawing.Point(0, 0);
-            this.btnFwd.MenuPos = point6;
+            this.btnFwd.Location = new System.Drawing.Point(170, 53);
+            this.btnFwd.MaxImageSize = new System.Drawing.Point(0, 0);
+            this.btnFwd.MenuPos = new System.Drawing.Point(0, 0);
             this.btnFwd.Name = "btnFwd";
             this.btnFwd.Radius = 6;
             this.btnFwd.ShowBase = RibbonStyle.RibbonMenuButton.e_showbase.Show;
-            System.Drawing.Size size2 = new System.Drawing.Size(0x60, 0x1b);
-            this.btnFwd.Size = size2;
+            this.btnFwd.Size = new System.Drawing.Size(96, 27);
             this.btnFwd.SplitButton = RibbonStyle.RibbonMenuButton.e_splitbutton.None;
             this.btnFwd.SplitDistance = 0;
-            this.btnFwd.TabIndex = 0x1f;
+            this.btnFwd.TabIndex = 31;
             this.btnFwd.Text = "FORWARD";
             this.btnFwd.Title = "";
             this.btnFwd.UseVisualStyleBackColor = false;
             this.btnFwd.Click += new System.EventHandler(this.btnFwd_Click);
             this.label18.AutoSize = true;
             this.label18.Font = new System.Drawing.Font("Tahoma", 9.75f, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
-            System.Drawing.Color lightGray = System.Drawing.Color.LightGray;
-            this.label18.ForeColor = lightGray;
-            System.Drawing.Point point7 = new System.Drawing.Point(12, 0x60);
-            this.label18.Location = point7;
+            this.label18.ForeColor = System.Drawing.Color.LightGray;
+            this.label18.Location = new System.Drawing.Point(12, 96);
             this.label18.Name = "label18";
-            System.Drawing.Size size3 = new System.Drawing.Size(0x75, 0x20);
-            this.label18.Size = size3;
-            this.label18.TabIndex = 0x20;
+            this.label18.Size = new System.Drawing.Size(117, 32);
+            this.label18.TabIndex = 32;
             this.label18.Text = "With external \r\ndirection coupler";
             this.label1.AutoSize = true;
             this.label1.Font = new System.Drawing.Font("Tahoma", 9.75f, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
-            System.Drawing.Color color27 = System.Drawing.Color.LightGray;
-            this.label1.ForeColor = color27;
-            System.Drawing.Point point8 = new System.Drawing.Point(40, 0x16);
-            this.label1.Location = point8;
+            this.label1.ForeColor = System.Drawing.Color.LightGray;
+            this.label1.Location = new System.Drawing.Point(40, 22);
             this.label1.Name = "label1";
-            System.Drawing.Size size4 = new System.Drawing.Size(0xcc, 0x10);
-            this.label1.Size = size4;
-            this.label1.TabIndex = 0x21;
+            this.label1.Size = new System.Drawing.Size(204, 16);
+            this.label1.TabIndex = 33;
             this.label1.Text = "CONNECT STANDARD TO RF OUT";
             this.btnDoneCal.Arrow = RibbonStyle.RibbonMenuButton.e_arrow.None;
-            System.Drawing.Color color28 = System.Drawing.Color.Transparent;
-            this.btnDoneCal.BackColor = color28;
-            System.Drawing.Color color29 = System.Drawing.Color.Gray;
-            this.btnDoneCal.ColorBase = color29;
-            System.Drawing.Color color32 = System.Drawing.Color.FromArgb(100, 0x4c, 0x4c, 0x4c);
-            this.btnDoneCal.ColorBaseStroke = color32;
-            System.Drawing.Color color33 = System.Drawing.Color.Lime;
-            this.btnDoneCal.ColorOn = color33;
-            System.Drawing.Color color34 = System.Drawing.Color.FromArgb(100, 0, 0x99, 0);
-            this.btnDoneCal.ColorOnStroke = color34;
-            System.Drawing.Color color35 = System.Drawing.Color.LimeGreen;
-            this.btnDoneCal.ColorPress = color35;
-            System.Drawing.Color color36 = System.Drawing.Color.FromArgb(100, 0x12, 0x4c, 0x12);
-            this.btnDoneCal.ColorPressStroke = color36;
+            this.btnDoneCal.BackColor = System.Drawing.Color.Transparent;
+            this.btnDoneCal.ColorBase = System.Drawing.Color.Gray;
+            this.btnDoneCal.ColorBaseStroke = System.Drawing.Color.FromArgb(100, 76, 76, 76);
+            this.btnDoneCal.ColorOn = System.Drawing.Color.Lime;
+            this.btnDoneCal.ColorOnStroke = System.Drawing.Color.FromArgb(100, 0, 153, 0);
+            this.btnDoneCal.ColorPress = System.Drawing.Color.LimeGreen;
+            this.btnDoneCal.ColorPressStroke = System.Drawing.Color.FromArgb(100, 18, 76, 18);
             this.btnDoneCal.FadingSpeed = 100;
             this.btnDoneCal.FlatAppearance.BorderSize = 0;
             this.btnDoneCal.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
@@ -174,30 +137,24 @@ namespace SNA2009
             this.btnDoneCal.ImageOffset = 0;
             this.btnDoneCal.IsPressed = false;
             this.btnDoneCal.KeepPress = false;
-            System.Drawing.Point point9 = new System.Drawing.Point(0x5d, 0x9e);
-            this.btnDoneCal.Location = point9;
-            System.Drawing.Point point10 = new System.Drawing.Point(0, 0);
-            this.btnDoneCal.MaxImageSize = point10;
-            System.Drawing.Point point11 = new System.Drawing.Point(0, 0);
-            this.btnDoneCal.MenuPos = point11;
+            this.btnDoneCal.Location = new System.Drawing.Point(93, 158);
+            this.btnDoneCal.MaxImageSize = new System.Drawing.Point(0, 0);
+            this.btnDoneCal.MenuPos = new System.Drawing.Point(0, 0);
             this.btnDoneCal.Name = "btnDoneCal";
             this.btnDoneCal.Radius = 6;
             this.btnDoneCal.ShowBase = RibbonStyle.RibbonMenuButton.e_showbase.Show;
-            System.Drawing.Size size5 = new System.Drawing.Size(0x60, 0x1b);
-            this.btnDoneCal.Size = size5;
+            this.btnDoneCal.Size = new System.Drawing.Size(96, 27);
             this.btnDoneCal.SplitButton = RibbonStyle.RibbonMenuButton.e_splitbutton.None;
             this.btnDoneCal.SplitDistance = 0;
-            this.btnDoneCal.TabIndex = 0x22;
+            this.btnDoneCal.TabIndex = 34;
             this.btnDoneCal.Text = "DONE";
             this.btnDoneCal.Title = "";
             this.btnDoneCal.UseVisualStyleBackColor = false;
             this.btnDoneCal.Click += new System.EventHandler(this.btnDoneCal_Click);
             this.AutoScaleDimensions = new System.Drawing.SizeF(6f, 13f);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            System.Drawing.Color color37 = System.Drawing.Color.FromArgb(0x40, 0x40, 0x40);
-            this.BackColor = color37;
-            System.Drawing.Size size6 = new System.Drawing.Size(0x126, 0xce);
-            base.ClientSize = size6;
+            this.BackColor = System.Drawing.Color.FromArgb(64, 64, 64);
+            base.ClientSize = new System.Drawing.Size(294, 206);
             base.Controls.Add(this.btnDoneCal);
             base.Controls.Add(this.label1);
             base.Controls.Add(this.label18);
@@ -228,8 +185,7 @@ namespace SNA2009
             base.Close();
         }
 
-        [HandleProcessCorruptedStateExceptions]
-        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        protected override void Dispose(bool disposing)
         {
             if (disposing)
             {
