@@ -24,8 +24,6 @@ namespace SNA2009
 		/// </summary>
 		public HEADERCalbuffer(byte[] cal_buffer)
 		{
-			byte[] numArray = null;
-			byte[] numArray1 = null;
 			this.InitializeComponent();
 			this.SN = new byte[16];
 			this.Free = new byte[48];
@@ -52,14 +50,12 @@ namespace SNA2009
 					this.TabIdx[i].Free = cal_buffer[i * 12 + 65];
 					this.TabIdx[i].Idx = cal_buffer[i * 12 + 66];
 					this.TabIdx[i].Nmax = cal_buffer[i * 12 + 67];
-					byte[] numArray2 = new byte[] { cal_buffer[i * 12 + 68], cal_buffer[i * 12 + 69] };
-					numArray = numArray2;
-					byte[] numArray3 = new byte[] { cal_buffer[i * 12 + 70], cal_buffer[i * 12 + 71], cal_buffer[i * 12 + 72], cal_buffer[i * 12 + 73] };
-					numArray1 = numArray3;
+					byte[] pointBytes = new byte[] { cal_buffer[i * 12 + 68], cal_buffer[i * 12 + 69] };
+					byte[] freqBytes = new byte[] { cal_buffer[i * 12 + 70], cal_buffer[i * 12 + 71], cal_buffer[i * 12 + 72], cal_buffer[i * 12 + 73] };
 					// BitConverter uses machine byte order, so on little-endian hosts bytes 4-5
 					// and 6-9 of each entry read as little-endian.
-					this.TabIdx[i].Point = BitConverter.ToUInt16(numArray, 0);
-					this.TabIdx[i].Freq = BitConverter.ToUInt32(numArray1, 0);
+					this.TabIdx[i].Point = BitConverter.ToUInt16(pointBytes, 0);
+					this.TabIdx[i].Freq = BitConverter.ToUInt32(freqBytes, 0);
 				}
 			}
 		}
@@ -73,15 +69,11 @@ namespace SNA2009
 			this.TabIdx = new List<TABIDX>(75);
 		}
 
-		private void ler()
+		private void DisposeComponents()
 		{
 			if (components != null)
 			{
-				IDisposable c = components;
-				if (c != null)
-				{
-					c.Dispose();
-				}
+				components.Dispose();
 			}
 		}
 
@@ -90,14 +82,13 @@ namespace SNA2009
 			this.components = new System.ComponentModel.Container();
 		}
 
-		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
 		protected override void Dispose(bool disposing)
 		{
 			if (disposing)
 			{
 				try
 				{
-					this.ler();
+					this.DisposeComponents();
 				}
 				finally
 				{

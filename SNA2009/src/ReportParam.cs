@@ -9,7 +9,7 @@ namespace SNA2009
     public class ReportParam : Component
     {
         private string mReportTitle;
-        private string mReportCommemtRow;
+        private string mReportCommentRow;
         private string mReportNote;
         private string mPlotImagePath;
         private string mDeltaType;
@@ -23,18 +23,18 @@ namespace SNA2009
         /// </summary>
         public ReportParam(IContainer container)
         {
-            bool flag = false;
+            bool initialized = false;
             try
             {
                 container.Add(this);
                 this.InitializeComponent();
-                flag = true;
+                initialized = true;
             }
             finally
             {
                 // Disposes the component if registration or InitializeComponent throws, so a
                 // half-built object is not left registered.
-                if (flag == false)
+                if (initialized == false)
                 {
                     base.Dispose(true);
                 }
@@ -47,36 +47,35 @@ namespace SNA2009
         /// </summary>
         public ReportParam(string rTitle, string rComment, string rNote, string rImgPath, string deltaType, string delta2Str, string repDefTitle)
         {
-            bool flag = false;
+            bool initialized = false;
             try
             {
                 InitializeComponent();
                 mReportTitle = rTitle;
-                mReportCommemtRow = rComment;
+                mReportCommentRow = rComment;
                 mReportNote = rNote;
                 mPlotImagePath = rImgPath;
                 mDeltaType = deltaType;
                 mDelta2Str = delta2Str;
                 mRepDefTitle = repDefTitle;
-                flag = true;
+                initialized = true;
             }
             finally
             {
-                if (flag == false)
+                if (initialized == false)
                 {
                     base.Dispose(true);
                 }
             }
         }
 
-        #region Public metods
+        #region Public methods
 
         public string Title
         {
             get
             {
-                string strTitle = mReportTitle;
-                return strTitle;
+                return mReportTitle;
             }
         }
 
@@ -84,8 +83,7 @@ namespace SNA2009
         {
             get
             {
-                string strComment = mReportCommemtRow;
-                return strComment;
+                return mReportCommentRow;
             }
         }
 
@@ -93,8 +91,7 @@ namespace SNA2009
         {
             get
             {
-                string strNote = mReportNote;
-                return strNote;
+                return mReportNote;
             }
         }
 
@@ -105,8 +102,7 @@ namespace SNA2009
         {
             get
             {
-                string strImgAddr = mPlotImagePath;
-                return strImgAddr;
+                return mPlotImagePath;
             }
         }
 
@@ -114,8 +110,7 @@ namespace SNA2009
         {
             get
             {
-                string deltaType = mDeltaType;
-                return deltaType;
+                return mDeltaType;
             }
         }
 
@@ -123,8 +118,7 @@ namespace SNA2009
         {
             get
             {
-                string delta2Str = mDelta2Str;
-                return delta2Str;
+                return mDelta2Str;
             }
         }
 
@@ -132,8 +126,7 @@ namespace SNA2009
         {
             get
             {
-                string strRepDefTitle = this.mRepDefTitle;
-                return strRepDefTitle;
+                return this.mRepDefTitle;
             }
         }
 
