@@ -33,13 +33,11 @@ namespace SNA2009
         /// </summary>
         public void LoadFileList()
         {
-            string tmpName;
             bool filesInDir;
             List<string> repFiles;
-            ftpClient.FTPclientClass encl = null;
+            ftpClient.FTPclientClass ftp = null;
 
             repFiles = null;
-            tmpName = null;
 
             if (mainControl.ReadFreeSpaceEnabled == false)
             {
@@ -69,16 +67,15 @@ namespace SNA2009
             WaitForm.Show();
             WaitForm.Refresh();
 
-            encl = new ftpClient.FTPclientClass(FtpHostName, FtpUsr, FtpPassw);
+            ftp = new ftpClient.FTPclientClass(FtpHostName, FtpUsr, FtpPassw);
 
-            repFiles = encl.ListDirectory("/");
+            repFiles = ftp.ListDirectory("/");
             filesInDir = false;
 
             list1.Items.Clear();
 
-            foreach (string tmpName2 in repFiles)
+            foreach (string tmpName in repFiles)
             {
-                tmpName = tmpName2;
                 // EndsWith here is case-sensitive, so a name such as "A.TXT" is left out of the
                 // list.
                 if ((tmpName.EndsWith(".stp") == true) ||
@@ -122,20 +119,16 @@ namespace SNA2009
             string ext, filen;
             System.Collections.IEnumerator locEnumerator;
             System.IDisposable disposable1;
-            ftpClient.FTPclientClass tf;
+            ftpClient.FTPclientClass ftp;
             ListBox.SelectedObjectCollection SelFList = null;
 
             locEnumerator = null;
             filen = null;
             SFD = null;
             ext = null;
-            tf = null;
+            ftp = null;
 
             SelFList = list1.SelectedItems;
-
-            ftpClient.FTPclientClass encl = null;
-
-            encl = new ftpClient.FTPclientClass(FtpHostName, FtpUsr, FtpPassw);
 
             locEnumerator = SelFList.GetEnumerator();
             try
@@ -156,10 +149,10 @@ namespace SNA2009
                         WaitForm.Show();
                         WaitForm.Refresh();
 
-                        tf = new ftpClient.FTPclientClass(FtpHostName, FtpUsr, FtpPassw);
+                        ftp = new ftpClient.FTPclientClass(FtpHostName, FtpUsr, FtpPassw);
                         // A failed transfer shows a message and the loop moves on to the next
                         // selected file.
-                        if (tf.Download(filen, SFD.FileName, true) == false)
+                        if (ftp.Download(filen, SFD.FileName, true) == false)
                         {
                             MessageBox.Show("File transfer error!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                         }
@@ -196,8 +189,7 @@ namespace SNA2009
         {
             OpenFileDialog open1 = null;
             string filen = null;
-            int result;
-            ftpClient.FTPclientClass encl = null;
+            ftpClient.FTPclientClass ftp = null;
             string outMsg = null;
 
             open1 = new OpenFileDialog();
@@ -210,23 +202,18 @@ namespace SNA2009
                 WaitForm.Show();
                 WaitForm.Refresh();
 
-                filen = "";
-                result = 0;
-
                 // Keeps only the file name, whatever the path separator. For example, "C:\a\b.stp"
                 // or "/a/b.stp" is uploaded as "b.stp".
                 filen = Path.GetFileName(open1.FileName);
 
-                encl = new ftpClient.FTPclientClass(FtpHostName, FtpUsr, FtpPassw);
+                ftp = new ftpClient.FTPclientClass(FtpHostName, FtpUsr, FtpPassw);
 
-                if (encl.Upload(open1.FileName, filen, ref outMsg) == false)
+                if (ftp.Upload(open1.FileName, filen, ref outMsg) == false)
                 {
-                    result = -1;
                     MessageBox.Show("File transfer error!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 }
                 else
                 {
-                    result = 0;
                     MessageBox.Show("File: " + open1.FileName + "\nTransfer completed.", "Message", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
 
@@ -245,17 +232,17 @@ namespace SNA2009
             System.Collections.IEnumerator locEnumerator;
             System.IDisposable disposable1;
             string filen;
-            ftpClient.FTPclientClass encl;
+            ftpClient.FTPclientClass ftp;
             ListBox.SelectedObjectCollection SelFList = null;
 
-            encl = null;
+            ftp = null;
             locEnumerator = null;
             filen = null;
 
             if (MessageBox.Show("Do you really want to delete the selected file(s)?", "Warning", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
             {
                 SelFList = list1.SelectedItems;
-                encl = new ftpClient.FTPclientClass(FtpHostName, FtpUsr, FtpPassw);
+                ftp = new ftpClient.FTPclientClass(FtpHostName, FtpUsr, FtpPassw);
 
                 WaitForm.Show();
                 WaitForm.Refresh();
@@ -266,7 +253,7 @@ namespace SNA2009
                     while (locEnumerator.MoveNext())
                     {
                         filen = (string)locEnumerator.Current;
-                        if (encl.FtpDelete(filen) == false)
+                        if (ftp.FtpDelete(filen) == false)
                         {
                             MessageBox.Show("File operation error!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                         }
@@ -306,12 +293,12 @@ namespace SNA2009
         }
 
         /// <summary>
-        /// If anything throws before the end of the try block, flag stays false and the partly
-        /// built form is disposed before the exception propagates.
+        /// If anything throws before the end of the try block, initialized stays false and the
+        /// partly built form is disposed before the exception propagates.
         /// </summary>
         public RemoteFileManager(Form1 MainControl, string host_name, string usr, string psw)
         {
-            bool flag = false;
+            bool initialized = false;
             try
             {
                 InitializeComponent();
@@ -321,11 +308,11 @@ namespace SNA2009
                 FtpUsr = usr;
                 FtpPassw = psw;
                 Fname = "";
-                flag = true;
+                initialized = true;
             }
             finally
             {
-                if (flag == false)
+                if (initialized == false)
                 {
                     base.Dispose(true);
                 }
@@ -358,8 +345,8 @@ namespace SNA2009
 
             if (rf.ShowDialog() == DialogResult.OK)
             {
-                ftpClient.FTPclientClass encl = new ftpClient.FTPclientClass(FtpHostName, FtpUsr, FtpPassw);
-                encl.RenameFile(filen, rf.NewName);
+                ftpClient.FTPclientClass ftp = new ftpClient.FTPclientClass(FtpHostName, FtpUsr, FtpPassw);
+                ftp.RenameFile(filen, rf.NewName);
                 LoadFileList();
             }
         }
