@@ -41,7 +41,7 @@ namespace SNA2009
 
             for (int i = 0; i < freq.Length; i++)
             {
-                freq[i] = 90.0 + (2500.0 - 90.0) * i / (freq.Length - 1);
+                freq[i] = plotter.XStart + (plotter.XStop - plotter.XStart) * i / (freq.Length - 1);
             }
             SNA.ReadSweep(freq, forward, reflected);
 
