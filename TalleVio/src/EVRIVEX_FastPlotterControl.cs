@@ -48,7 +48,7 @@ namespace TalleVio
 
 		private string startFreqString	= "Start Freq: 90 MHz";
         private string stopFreqString	= "Stop Freq: 2500 MHz";
-        private string pointPerDivString = "xxxMHz/Div";
+        private string mhzPerDivString = "xxxMHz/Div";
         private string measUnitLeft		= "dB";
 		private string measUnitRight	= "dB";
         private string meas1String		= "MEAS 1: FORWARD 10 dB/div";
@@ -277,8 +277,8 @@ namespace TalleVio
 		[Category("Axis")]
 		public string MHzPerDivString
 		{
-			get { return pointPerDivString; }
-			set { pointPerDivString = value; }
+			get { return mhzPerDivString; }
+			set { mhzPerDivString = value; }
 		}
 
 		[Category("Axis")]
@@ -1018,7 +1018,7 @@ namespace TalleVio
             int				divy;
 			// My is the top of the last scale label drawn, starting from the bottom border. Labels
 			// are drawn bottom up, and one that would overlap the previous label is skipped.
-			My = this.ClientRectangle.Height - r_y - borderBottom; ;
+			My = this.ClientRectangle.Height - r_y - borderBottom;
 			// Remainder r_y is removed first so each division is a whole number of pixels.
 			// Example: 479 high with borders 40 and 50 gives r_y 9, and then (479 - 9 - 50 - 40) /
 			// 10 = 38.
@@ -1459,7 +1459,7 @@ namespace TalleVio
                 {
                     DateTime dateTim;
                     dateTim = DateTime.Now;
-                    string dateString = dateTim.ToLongDateString() + " " + dateTim.ToLongTimeString(); ;
+                    string dateString = dateTim.ToLongDateString() + " " + dateTim.ToLongTimeString();
                     SizeF extSizeDT = g.MeasureString(dateString, fontAxis);
 
                     g.DrawString(dateString, fontAxis, new SolidBrush(noteColor), this.Width / 2 - extSizeDT.Width / 2, 1);
@@ -1485,7 +1485,7 @@ namespace TalleVio
 
                 // Running y for the peak and average blocks. The average block starts where the
                 // peak block ended, or at borderTop when peak is hidden or not found.
-                int tempMaxPwrPbX = borderTop;
+                int powerLabelY = borderTop;
                 if(ShowPkPower == true)
                 {
                     if (MaxValueFound == true)
@@ -1503,11 +1503,11 @@ namespace TalleVio
                         SizeF sizePeakStr = g.MeasureString("Pk Power", fontAxis);
                         SizeF extSize4 = g.MeasureString(PkString, fontTest);
 
-                        tempMaxPwrPbX = borderTop;
-                        g.DrawString("Pk Power", fontAxis, new SolidBrush(pkColor), bound_right - (int)(sizePeakStr.Width * 2), tempMaxPwrPbX);
-                        tempMaxPwrPbX += fontAxis.Height;
-                        g.DrawString(PkString, fontTest, new SolidBrush(pkColor), bound_right - (int)(extSize4.Width), tempMaxPwrPbX);
-                        tempMaxPwrPbX += fontTest.Height;
+                        powerLabelY = borderTop;
+                        g.DrawString("Pk Power", fontAxis, new SolidBrush(pkColor), bound_right - (int)(sizePeakStr.Width * 2), powerLabelY);
+                        powerLabelY += fontAxis.Height;
+                        g.DrawString(PkString, fontTest, new SolidBrush(pkColor), bound_right - (int)(extSize4.Width), powerLabelY);
+                        powerLabelY += fontTest.Height;
                     }
                     else
                     {
@@ -1532,9 +1532,9 @@ namespace TalleVio
                         SizeF sizeAvgStr = g.MeasureString("Pk Power", fontAxis);
                         SizeF extSize4B = g.MeasureString(AvgString, fontTest);
 
-                        g.DrawString("Avg Power", fontAxis, new SolidBrush(avColor), bound_right - (int)(sizeAvgStr.Width * 2), tempMaxPwrPbX);
-                        tempMaxPwrPbX += fontAxis.Height;
-                        g.DrawString(AvgString, fontTest, new SolidBrush(avColor), bound_right - (int)(extSize4B.Width), tempMaxPwrPbX);
+                        g.DrawString("Avg Power", fontAxis, new SolidBrush(avColor), bound_right - (int)(sizeAvgStr.Width * 2), powerLabelY);
+                        powerLabelY += fontAxis.Height;
+                        g.DrawString(AvgString, fontTest, new SolidBrush(avColor), bound_right - (int)(extSize4B.Width), powerLabelY);
                     }
                     else
                     {
@@ -1748,7 +1748,7 @@ namespace TalleVio
                         
                         for (int log_offset = 1; log_offset <= 10; ++log_offset)
                         {
-                            int log_locX = res + (int)(Convert.ToInt32(Math.Log((double)log_offset, 10) * (double)unit));
+                            int log_locX = res + Convert.ToInt32(Math.Log(log_offset, 10) * unit);
                             
                             if (log_locX >= BorderLeft && log_locX <= bound_right)
                             {
@@ -2104,8 +2104,7 @@ namespace TalleVio
 
                                 ClipAndDrawLine(pMax1.X, pMax1.Y, pMax2.X, pMax2.Y, avColor, bmpData1.Stride, 0, 0);
 
-                                byte c1 = avColor.R;
-                                System.Console.WriteLine(c1.ToString("X02") +
+                                System.Console.WriteLine(avColor.R.ToString("X02") +
                                 avColor.G.ToString("X02") +
                                 avColor.B.ToString("X02"));
                             }
@@ -2221,8 +2220,8 @@ namespace TalleVio
 
 				p_trig_1		= new Point();
 				p_trig_2		= new Point();
-				p_trig_1.X		= Convert.ToInt32((double)borderLeft);
-				p_trig_2.X		= Convert.ToInt32((double)bound_right);
+				p_trig_1.X		= borderLeft;
+				p_trig_2.X		= bound_right;
 				// Only the Y of TrigLevel is used, so the x passed in does not matter.
 				p_trig_1.Y		= CalculatePoint(bound_right, TrigLevel).Y;
 				p_trig_2.Y		= p_trig_1.Y;
@@ -2237,8 +2236,8 @@ namespace TalleVio
 				DrawTrigMk(p_trig_2.X, p_trig_2.Y);
 
 				//Offset
-				p_trig_1		= CalculatePoint((double)HOffset, YStart);
-				p_trig_2		= CalculatePoint((double)HOffset, YStop);
+				p_trig_1		= CalculatePoint(HOffset, YStart);
+				p_trig_2		= CalculatePoint(HOffset, YStop);
 
 				curtime = DateTime.Now;
 				diffDateTime = curtime.Subtract(StartDisplayOffset);
@@ -2278,11 +2277,11 @@ namespace TalleVio
 				new SolidBrush( noteColor ), bound_right -
 				sizeOfString.Width, ChartArea.Height - borderBottom );
 			
-			if (pointPerDivString != "")
+			if (mhzPerDivString != "")
 			{
-				sizeOfString = e.Graphics.MeasureString( pointPerDivString, fontAxis );
+				sizeOfString = e.Graphics.MeasureString( mhzPerDivString, fontAxis );
 					
-				e.Graphics.DrawString( pointPerDivString, fontAxis, 
+				e.Graphics.DrawString( mhzPerDivString, fontAxis, 
 					new SolidBrush( noteColor ), this.Width / 2 - sizeOfString.Width / 2, 
 					ChartArea.Height - borderBottom );
 			}
